@@ -1,0 +1,86 @@
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace P20_1.Tests
+{
+    /// <summary>
+    /// Runs Game1 frame by frame, as the program does, and checks its jobs.
+    /// </summary>
+    public class GameTests
+    {
+        class CountingGame : Game1
+        {
+            public int Updates;
+
+            protected override void Update(GameTime gameTime)
+            {
+                Updates++;
+                base.Update(gameTime);
+            }
+        }
+
+        static Model Pen(Game1 game) =>
+            (Model)typeof(Game1).GetField("pen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+
+        static void Near(Matrix expected, Matrix actual)
+        {
+            for (int i = 0; i < 16; i++)
+                Assert.Equal(expected[i], actual[i], 0.001f);
+        }
+
+        [Fact]
+        public void FirstFrameDrawsThePenLitThroughTheCamera()
+        {
+            using var game = new Game1();
+            game.RunOneFrame();
+            Model pen = Pen(game);
+            var transforms = new Matrix[pen.Bones.Count];
+            pen.CopyAbsoluteBoneTransformsTo(transforms);
+            foreach (ModelMesh mesh in pen.Meshes)
+                foreach (BasicEffect effect in mesh.Effects)
+                {
+                    Assert.True(effect.LightingEnabled);
+                    Near(Matrix.CreateLookAt(new Vector3(0, 30, 80), new Vector3(-32, 0, 0), Vector3.Up), effect.View);
+                    Near(Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, game.GraphicsDevice.Viewport.AspectRatio, 1, 1000), effect.Projection);
+                    Assert.Equal(transforms[mesh.ParentBone.Index] * Matrix.CreateScale(0.15f), effect.World);
+                }
+        }
+
+        [Fact]
+        public void EachUpdateTurnsTheClipOneDegreeAboutX()
+        {
+            using var game = new CountingGame();
+            game.RunOneFrame();
+            Model first = new ContentManager(game.Services, "Content").Load<Model>("ballpen");
+            Model pen = Pen(game);
+            for (int i = 0; i < 10; i++)
+                game.RunOneFrame();
+            Near(first.Meshes[3].ParentBone.Transform * Matrix.CreateRotationX(MathHelper.ToRadians(-game.Updates)),
+                pen.Meshes[3].ParentBone.Transform);
+            Assert.Equal(first.Meshes[1].ParentBone.Transform, pen.Meshes[1].ParentBone.Transform);
+        }
+
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+
+        [Fact]
+        public void HeldBackButtonEndsTheGame()
+        {
+            using var game = new Game1();
+            IntPtr pad = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+            SDL_JoystickSetVirtualButton(pad, 4, 1);
+            game.Run();
+        }
+    }
+}
