@@ -78,6 +78,9 @@ namespace P20_1.Tests
         public void HeldBackButtonEndsTheGame()
         {
             using var game = new Game1();
+            // MonoGame#7353: Run() deletes the GL contexts of games disposed before it, after SDL_Quit, and crashes.
+            ((System.Collections.IList)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.NonPublic | BindingFlags.Static)
+                .GetValue(null)).Clear();
             IntPtr pad = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
             SDL_JoystickSetVirtualButton(pad, 4, 1);
             game.Run();
