@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 namespace P20_1.Tests
@@ -26,6 +27,8 @@ namespace P20_1.Tests
 
         static Model Pen(Game1 game) =>
             (Model)typeof(Game1).GetField("pen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+
+        static Model First(Game1 game) => new ContentManager(game.Services, "Content").Load<Model>("ballpen");
 
         static void Near(Matrix expected, Matrix actual)
         {
@@ -56,13 +59,32 @@ namespace P20_1.Tests
         {
             using var game = new CountingGame();
             game.RunOneFrame();
-            Model first = new ContentManager(game.Services, "Content").Load<Model>("ballpen");
+            Model first = First(game);
             Model pen = Pen(game);
             for (int i = 0; i < 10; i++)
                 game.RunOneFrame();
             Near(first.Meshes[3].ParentBone.Transform * Matrix.CreateRotationX(MathHelper.ToRadians(-game.Updates)),
                 pen.Meshes[3].ParentBone.Transform);
             Assert.Equal(first.Meshes[1].ParentBone.Transform, pen.Meshes[1].ParentBone.Transform);
+        }
+
+        [Theory]
+        [InlineData(399, -20)]
+        [InlineData(400, 20)]
+        public void NewTouchSlidesTheCapOnceTowardsItsHalf(float x, float dx)
+        {
+            using var game = new Game1();
+            game.RunOneFrame();
+            Model first = First(game);
+            Model pen = Pen(game);
+            typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static,
+                new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) })
+                .Invoke(null, new object[] { 0, TouchLocationState.Pressed, new Vector2(x, 240) });
+            for (int i = 0; i < 3; i++)
+                game.RunOneFrame();
+            Assert.Equal(first.Meshes[1].ParentBone.Transform * Matrix.CreateTranslation(dx, 0, 0), pen.Meshes[1].ParentBone.Transform);
+            Assert.Equal(first.Meshes[0].ParentBone.Transform, pen.Meshes[0].ParentBone.Transform);
+            Assert.Equal(first.Meshes[2].ParentBone.Transform, pen.Meshes[2].ParentBone.Transform);
         }
 
         [DllImport("libSDL2-2.0.so.0")]

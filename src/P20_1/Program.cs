@@ -11,6 +11,7 @@ namespace P20_1
         {
             using (Game1 game = new Game1())
             {
+                game.Components.Add(new MouseTouch(game));
                 game.Run();
             }
         }

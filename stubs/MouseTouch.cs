@@ -1,0 +1,34 @@
+// Stand-in for the phone's touch screen: MonoGame DesktopGL reads no touch device, so this component
+// turns the left mouse button into one finger on TouchPanel: Pressed when it goes down, Released when it comes up.
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace P20_1
+{
+    /// <summary>
+    /// Feeds the left mouse button to TouchPanel as one touch.
+    /// </summary>
+    public class MouseTouch : GameComponent
+    {
+        static MethodInfo addEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static,
+            new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) });
+        bool down;
+
+        public MouseTouch(Game game)
+            : base(game)
+        {
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            MouseState mouse = Mouse.GetState();
+            bool pressed = mouse.LeftButton == ButtonState.Pressed;
+            if (pressed != down)
+                addEvent.Invoke(null, new object[] { 0, pressed ? TouchLocationState.Pressed : TouchLocationState.Released,
+                    new Vector2(mouse.X, mouse.Y) });
+            down = pressed;
+        }
+    }
+}
