@@ -25,31 +25,27 @@ namespace P20_1.Tests
             }
         }
 
-        static Model Pen(Game1 game) =>
-            (Model)typeof(Game1).GetField("pen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
-
-        static Model First(Game1 game) => new ContentManager(game.Services, "Content").Load<Model>("ballpen");
-
-        static void Near(Matrix expected, Matrix actual)
+        static Model Start(Game1 game, out Model first)
         {
-            for (int i = 0; i < 16; i++)
-                Assert.Equal(expected[i], actual[i], 0.001f);
+            game.RunOneFrame();
+            first = new ContentManager(game.Services, "Content").Load<Model>("ballpen");
+            return (Model)typeof(Game1).GetField("pen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
         }
 
         [Fact]
         public void FirstFrameDrawsThePenLitThroughTheCamera()
         {
             using var game = new Game1();
-            game.RunOneFrame();
-            Model pen = Pen(game);
+            Model pen = Start(game, out _);
             var transforms = new Matrix[pen.Bones.Count];
             pen.CopyAbsoluteBoneTransformsTo(transforms);
             foreach (ModelMesh mesh in pen.Meshes)
                 foreach (BasicEffect effect in mesh.Effects)
                 {
                     Assert.True(effect.LightingEnabled);
-                    Near(Matrix.CreateLookAt(new Vector3(0, 30, 80), new Vector3(-32, 0, 0), Vector3.Up), effect.View);
-                    Near(Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, game.GraphicsDevice.Viewport.AspectRatio, 1, 1000), effect.Projection);
+                    Assert.Equal(Matrix.CreateLookAt(new Vector3(0, 30, 80), new Vector3(-32, 0, 0), Vector3.Up), effect.View);
+                    Assert.Equal(Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), game.GraphicsDevice.Viewport.AspectRatio, 1, 1000),
+                        effect.Projection);
                     Assert.Equal(transforms[mesh.ParentBone.Index] * Matrix.CreateScale(0.15f), effect.World);
                 }
         }
@@ -58,13 +54,12 @@ namespace P20_1.Tests
         public void EachUpdateTurnsTheClipOneDegreeAboutX()
         {
             using var game = new CountingGame();
-            game.RunOneFrame();
-            Model first = First(game);
-            Model pen = Pen(game);
+            Model pen = Start(game, out Model first);
             for (int i = 0; i < 10; i++)
                 game.RunOneFrame();
-            Near(first.Meshes[3].ParentBone.Transform * Matrix.CreateRotationX(MathHelper.ToRadians(-game.Updates)),
-                pen.Meshes[3].ParentBone.Transform);
+            Matrix expected = first.Meshes[3].ParentBone.Transform * Matrix.CreateRotationX(MathHelper.ToRadians(-game.Updates));
+            for (int i = 0; i < 16; i++)
+                Assert.Equal(expected[i], pen.Meshes[3].ParentBone.Transform[i], 0.001f);
             Assert.Equal(first.Meshes[1].ParentBone.Transform, pen.Meshes[1].ParentBone.Transform);
         }
 
@@ -74,12 +69,8 @@ namespace P20_1.Tests
         public void NewTouchSlidesTheCapOnceTowardsItsHalf(float x, float dx)
         {
             using var game = new Game1();
-            game.RunOneFrame();
-            Model first = First(game);
-            Model pen = Pen(game);
-            typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static,
-                new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) })
-                .Invoke(null, new object[] { 0, TouchLocationState.Pressed, new Vector2(x, 240) });
+            Model pen = Start(game, out Model first);
+            MouseTouch.AddTouch(TouchLocationState.Pressed, new Vector2(x, 240));
             for (int i = 0; i < 3; i++)
                 game.RunOneFrame();
             Assert.Equal(first.Meshes[1].ParentBone.Transform * Matrix.CreateTranslation(dx, 0, 0), pen.Meshes[1].ParentBone.Transform);
