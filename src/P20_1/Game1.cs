@@ -46,7 +46,7 @@ namespace P20_1
         {
             pen = Content.Load<Model>("ballpen");
             float aspectRatio = (float)graphics.GraphicsDevice.Viewport.Width /
-                (float)graphics.GraphicsDevice.Viewport.Height;
+                graphics.GraphicsDevice.Viewport.Height;
             viewMatrix = Matrix.CreateLookAt(new Vector3(0, 30, 80), new Vector3(-32, 0, 0), new Vector3(0, 1, 0));
             projMatrix = Matrix.CreatePerspectiveFieldOfView(
                 MathHelper.ToRadians(45), aspectRatio, 1, 1000);
